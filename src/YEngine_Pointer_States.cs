@@ -1,0 +1,9 @@
+/// <summary>
+/// Has no members beyond an empty constructor.
+/// </summary>
+public class YEngine_Pointer_States
+{
+    public YEngine_Pointer_States()
+    {
+    }
+}
