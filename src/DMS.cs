@@ -1,8 +1,6 @@
-using YS.EngineUnity;
 using System.Collections.Generic;
 using System;
 using System.Diagnostics;
-using YS;
 
 /// <summary>
 /// Root of a show: engine, scenes, sequences, layers, random source, frame timer and audio.

@@ -1,4 +1,3 @@
-using YS.EngineUnity;
 
 /// <summary>
 /// Holds no state; playback uses YEngineAudioTrack instead.

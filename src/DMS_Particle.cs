@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using YS.EngineUnity;
 
 /// <summary>
 /// Shared per-particle animation values: phase, speed, start angle, size and angle speed.

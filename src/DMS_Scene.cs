@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using YS.EngineUnity;
 
 
 public class DMS_Scene

@@ -20,7 +20,7 @@ public class DMS_Sequence_List
     /// <summary>
     /// Neither overlap nor from &lt; to is checked; ranges are stored as given.
     /// </summary>
-    public DMS_Sequence Add(DMS_Scene scene, double world_time_from, double world_time_to, double scene_time_from, double scene_time_to)
+    public DMS_Sequence Add(DMS_Scene scene, double world_time_from, double world_time_to, double scene_time_from = 0, double scene_time_to = 1)
     {
         try
         {

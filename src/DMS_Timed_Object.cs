@@ -1,4 +1,3 @@
-using YS.EngineUnity;
 
 /// <summary>
 /// Time-bound object, active by default, with a default range of 0 to 1.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Yolka;
 
 /// <summary>
 /// Scene where the camera sinks past the roots while the two heart halves drop in and open. Roots

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Yolka;
 
 public class Galrazo_Grass_Tile {
     public YVector position;

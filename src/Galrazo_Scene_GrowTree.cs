@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Yolka;
 
 public class TTreeNodeLeafDescriptor {
     public YVector parent_tree_position;

@@ -16,7 +16,7 @@ public class Galrazo_Scene_Rocket_Window : DMS_Scene
 
         string xml_text = engine.Resources_Get_XML("scene_space_window");
         YTriangle_MultiMesh mm = new YTriangle_MultiMesh();
-        mm.Load_From_OBJ_String(xml_text, new_container: false);
+        mm.Load_From_OBJ_String(xml_text, is_append: false);
         xml_text = null;
 
         meshobject_window.mesh.model = mm.Merge_Meshes();

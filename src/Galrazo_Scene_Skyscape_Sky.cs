@@ -20,7 +20,7 @@ public class Galrazo_Scene_Skyscape_Sky : DMS_Timed_Object
             meshobject_sky.mesh.model = new YTriangle_Mesh(0);
             string xml_text = engine.Resources_Get_XML("sphere");
             YTriangle_MultiMesh mm = new YTriangle_MultiMesh();
-            mm.Load_From_OBJ_String(xml_text, new_container: false);
+            mm.Load_From_OBJ_String(xml_text, is_append: false);
             xml_text = null;
 
             meshobject_sky.mesh.model = mm.Merge_Meshes();
@@ -52,7 +52,7 @@ public class Galrazo_Scene_Skyscape_Sky : DMS_Timed_Object
 
             string xml_text_tree = engine.Resources_Get_XML("burn_tree2");
             YTriangle_MultiMesh mm_tree = new YTriangle_MultiMesh();
-            mm_tree.Load_From_OBJ_String(xml_text_tree, new_container: false);
+            mm_tree.Load_From_OBJ_String(xml_text_tree, is_append: false);
             xml_text_tree = null;
 
             meshobject_tree.mesh.model = mm_tree.Merge_Meshes();

@@ -177,12 +177,12 @@ public class YEngine
         return null;
     }
 
-    public virtual YEngineTexture Create_Texture_Empty(int width, int height, bool point_filter)
+    public virtual YEngineTexture Create_Texture_Empty(int width, int height, bool point_filter = false)
     {
         return null;
     }
 
-    public virtual void Update_Texture_Pixels_RAW(YEngineTexture texture, byte[] data, bool mipmaps)
+    public virtual void Update_Texture_Pixels_RAW(YEngineTexture texture, byte[] data, bool mipmaps = false)
     {
     }
 

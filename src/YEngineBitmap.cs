@@ -5,7 +5,7 @@ public struct YEngineBimapPixel
     public byte b;
     public byte a;
 
-    public YEngineBimapPixel(byte r, byte g, byte b, byte a)
+    public YEngineBimapPixel(byte r, byte g, byte b, byte a = 255)
     {
         this.r = r;
         this.g = g;

@@ -234,7 +234,7 @@ public class YEngine_Unity : YEngine
 	/// The texture holds RGBA32 with no mipmaps, so raw data passed to Update_Texture_Pixels_RAW
 	/// must be width * height * 4 bytes.
 	/// </summary>
-	public override YEngineTexture Create_Texture_Empty(int width, int height, bool point_filter)
+	public override YEngineTexture Create_Texture_Empty(int width, int height, bool point_filter = false)
 	{
 		YEngineTexture_Unity temp = new YEngineTexture_Unity();
 		temp.texture = new Texture2D(width, height, TextureFormat.RGBA32, false); // no mipmaps
@@ -242,7 +242,7 @@ public class YEngine_Unity : YEngine
 		return temp;
 	}
 
-	public override void Update_Texture_Pixels_RAW(YEngineTexture texture, byte[] data, bool mipmaps)
+	public override void Update_Texture_Pixels_RAW(YEngineTexture texture, byte[] data, bool mipmaps = false)
 	{
 		YEngineTexture_Unity cast_texture = texture as YEngineTexture_Unity;
 		(cast_texture.texture as Texture2D).LoadRawTextureData(data);

@@ -195,7 +195,7 @@ public struct YQuad
         c.position = center.Add_XYZ(right).Sub_XYZ(top);
         d.position = center.Sub_XYZ(right).Sub_XYZ(top);
     }
-    public void Setup_UV(float u_left, float u_right, float v_top ,float v_bottom)
+    public void Setup_UV(float u_left = 0, float u_right = 1, float v_top = 0, float v_bottom = 1)
     {
         a.texture.Set(u_left, v_top, 0f, 0f);
         b.texture.Set(u_right, v_top, 0f, 0f);

@@ -3466,7 +3466,7 @@ public class YTriangle_Mesh
     /// Same as the plain width path, except that the half-width is blended linearly from width_from
     /// to width_to along the quads.
     /// </summary>
-    public void Generate_Width2_Path_XZ_From_Spline(YSpline spline, float u_from, float u_to, float cross_span, float width_from, float width_to, int segments)
+    public void Generate_Width2_Path_XZ_From_Spline(YSpline spline, float u_from, float u_to, float cross_span, float width_from, float width_to, int segments = 200)
     {
         try
         {
@@ -3572,7 +3572,7 @@ public class YTriangle_Mesh
     /// Emits the centred w by h rectangle as two triangles at y 0. The second triangle reuses the
     /// same YTriangle, with all positions and texture coordinates set again before it is added.
     /// </summary>
-    public void Add_Quad_Center_Size_Color_XZ(float x, float z, float w, float h, float r, float g, float b, float a)
+    public void Add_Quad_Center_Size_Color_XZ(float x, float z, float w, float h, float r = 1, float g = 1, float b = 1, float a = 1)
     {
         YTriangle q;
         q = new YTriangle();

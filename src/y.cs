@@ -121,7 +121,7 @@ public class YNode{
     }
 
 
-    public YNode(string custom_name, string custom_contents="")
+    public YNode(string custom_name = "", string custom_contents="")
     {
                 name = custom_name;
                 contents = custom_contents;
