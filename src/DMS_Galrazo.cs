@@ -172,17 +172,17 @@ public class DMS_Galrazo : DMS {
 
             scene_rocket_handfire = new Galrazo_Scene_Rocket_Handfire(this);
             scenes.Add(scene_rocket_handfire);
-            // The end of this range is scaled by i12, while the start is scaled by i14. With i14 =
-            // 12.74 and i12 = 12.83, it runs from about 220.77 to 224.0 s.
-            sequences.Add(scene_rocket_handfire, i11 + i14 * 0.250, i11 + i12 * 0.500);
+            // Rocket2, handfire, tracers and window share the block i11..i13 in quarters. With i14 =
+            // 12.74, handfire runs from about 220.77 to 223.96 s.
+            sequences.Add(scene_rocket_handfire, i11 + i14 * 0.250, i11 + i14 * 0.500);
 
             scene_rocket_tracers = new Galrazo_Scene_Rocket_Tracers(this);
             scenes.Add(scene_rocket_tracers);
-            sequences.Add(scene_rocket_tracers, i11 + i14 * 0.500, i11 + i12 * 0.750);
+            sequences.Add(scene_rocket_tracers, i11 + i14 * 0.500, i11 + i14 * 0.750);
 
             scene_rocket_window = new Galrazo_Scene_Rocket_Window(this);
             scenes.Add(scene_rocket_window);
-            sequences.Add(scene_rocket_window, i11 + i14 * 0.750, i11 + i12 * 1.000);
+            sequences.Add(scene_rocket_window, i11 + i14 * 0.750, i11 + i14 * 1.000);
 
             scene_space_diagram = new Galrazo_Scene_Spacetravel_Diagram(this);
             scenes.Add(scene_space_diagram);

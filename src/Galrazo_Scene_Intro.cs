@@ -9,6 +9,7 @@ public class Galrazo_Scene_Intro : DMS_Scene
 	public Galrazo_Scene_Intro_Inception_Lines inception_lines { get; set; }
 	public Galrazo_Scene_Intro_Sparks sparks { get; set; }
 	public Galrazo_Scene_Intro_Tweeds tweeds { get; set; }
+	public Galrazo_Scene_Intro_Title title { get; set; }
 
 	public YTriangle_Mesh model_text { get ; set ; }
 	public YEngineMeshObject mo_text { get ; set ; }
@@ -38,6 +39,10 @@ public class Galrazo_Scene_Intro : DMS_Scene
 		inception_lines = new Galrazo_Scene_Intro_Inception_Lines(custom_dms);
 		inception_lines.time_range.Set_Range(0.0,0.5);
 		inception_lines.group.Set_Group(group);
+
+		title = new Galrazo_Scene_Intro_Title(custom_dms);
+		title.time_range.Set_Range(0.0,1.0);
+		title.group.Set_Group(group);
 
 		sparks = new Galrazo_Scene_Intro_Sparks(custom_dms);
 		sparks.time_range.Set_Range(0.5,1.0);
@@ -76,6 +81,14 @@ public class Galrazo_Scene_Intro : DMS_Scene
 			inception_lines.Render(inception_lines.time_range.Get_Normalized(time_normalized));
 		}else{
 			inception_lines.group.Hide();
+		}
+
+		if(title.time_range.is_Hit(time_normalized))
+		{
+			title.group.Show();
+			title.Render(title.time_range.Get_Normalized(time_normalized));
+		}else{
+			title.group.Hide();
 		}
 
 		// Same 0.5 split as the inception lines range; changing one without the other leaves a gap
@@ -151,6 +164,7 @@ public class Galrazo_Scene_Intro : DMS_Scene
 		base.Hide();
 
 		inception_lines.Hide();
+		title.Hide();
 		sparks.Hide();
 		tweeds.Hide();
 

@@ -103,7 +103,7 @@ public class Galrazo_Scene_Rocket_Tracers : DMS_Scene
                 radial_spline.points[i].Set((1f - k) * (1f - k) * 32f * rescale, 0f, 0f);
             }
             YTriangle_Indexed_Mesh trimesh = new YTriangle_Indexed_Mesh("");
-            trimesh.Generate_Volumetric_Radial_Spline(spline, 0f, (float)time_effective, radial_spline, 0f, 1f, 0f, 4f * (float)Math.PI, 32, 4, new YVector(0f, 0f, 1f), false);
+            trimesh.Generate_Volumetric_Radial_Spline(spline, 0f, (float)time_effective, radial_spline, 0f, 1f, twist_from, twist_to, 32, 4, new YVector(0f, 0f, 1f), false);
             YTriangle_Mesh final_mesh = trimesh.Generate_Mesh(false);
             final_mesh.Set_Color(color);
 

@@ -170,7 +170,7 @@ public class Galrazo_Scene_Spacetraverl_Seed : DMS_Scene
 			this.meshobject_shaper.Create_Render();
 			this.meshobject_shaper.Set_Texture(this.engine.Create_Texture_From_Resource("white",true));
 			this.meshobject_shaper.Set_Group(this.group);
-			this.meshobject_background.Set_Queue(1001);
+			this.meshobject_shaper.Set_Queue(1001);
 
 			this.engine.Log("loaded shaper");
 		}

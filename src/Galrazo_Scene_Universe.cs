@@ -127,7 +127,7 @@ public class Galrazo_Scene_Universe : DMS_Scene
             if (rescale > 1) rescale = 1;
             for (int ki = 0; ki < spline_weed_radius.points_count; ki++)
             {
-                float tk = ki / (float)spline_weed.points_count_d;
+                float tk = ki / (float)spline_weed_radius.points_count_d_m1;
                 // With prestime 10 there are 10 sine periods as tk goes from 0 to 1. The radius
                 // stays between 0.01875 and 0.03125.
                 float krad = (float)(rad_base + rad_base / 4 * Math.Sin(pseudotime + tk * prestime * Math.PI * 2));

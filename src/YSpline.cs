@@ -832,7 +832,7 @@ public class YSpline
             if(distSquare < distanceLen)
             {
                 distanceLen = distSquare;
-                project_alpha = (p+alpha)/this.points_count; // actually alpha...
+                project_alpha = (p+alpha)/this.points_count_m1; // over Count-1 segments, as Get_Linear_Spline samples
             }
         }
 
@@ -1033,10 +1033,11 @@ public class YSpline
 			return;
 		}
 
-		// The early returns keep t inside (0,1), so point_chunk stays between 1 and Count-3, and
-		// chunk+2 stays in bounds.
+		// The early returns keep t inside (0,1); a t just under 1 can still round up to Count-2,
+		// so point_chunk is held within the last patch (Count-3) and chunk+2 stays in bounds.
 		double alphaFix = 1+(((double)this.points_count - 3) * normalized_time);
 		int point_chunk = (int)alphaFix;
+		if (point_chunk > this.points_count - 3) point_chunk = this.points_count - 3;
 		double alpha = alphaFix - point_chunk;
 
 		// use chunk index, and chunk index + 1
@@ -1086,6 +1087,8 @@ public class YSpline
 
 		float alphaFix = (1 + (((float)this.points_count - 3) * normalized_time));
 		int point_segment = (int)alphaFix;
+		// A time just under 1 rounds up to Count - 2 in float; the last patch starts at Count - 3.
+		if (point_segment > this.points_count - 3) point_segment = this.points_count - 3;
 		float alpha = alphaFix - point_segment;
 
 		// use chunk index, and chunk index + 1

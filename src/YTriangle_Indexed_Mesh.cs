@@ -1733,8 +1733,8 @@ public class YTriangle_Indexed_Mesh
                 float radius_size=radius_linear.Get_Linear_Spline(radius_u).x;
 
                 YVector pos=spline.Get_Spline_CTMLf(u);//position on the path itself
-                YVector prev_to=spline.Get_Spline_CTMLf(along_path_cross);
-                YVector next_to=spline.Get_Spline_CTMLf(along_path_future);
+                YVector prev_to=spline.Get_Spline_CTMLf(u_from+(u_to-u_from)*along_path_cross);
+                YVector next_to=spline.Get_Spline_CTMLf(u_from+(u_to-u_from)*along_path_future);
                 //the direction vector
                 YVector goto_vector=next_to.Sub_XYZ(prev_to);
                 YVector pv=goto_vector.Normalize_3D();//view tangent

@@ -75,7 +75,7 @@ public class Galrazo_Scene_GrowPrologue_Shaper : DMS_Timed_Object
             YEngineTexture texture2 = engine.Create_Texture_From_Resource("white", true);
             this.meshobject_shaper.Set_Texture(texture2);
             this.meshobject_shaper.Set_Group(this.group);
-            this.meshobject_background.Set_Queue(1001);
+            this.meshobject_shaper.Set_Queue(1001);
 
             this.engine.Log("loaded shaper");
         }

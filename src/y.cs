@@ -140,15 +140,6 @@ public class YNode{
     }
 
 
-    /// <summary>
-    /// The finalizer clears this node even while other nodes or lists still hold references to its
-    /// children.
-    /// </summary>
-    ~YNode()
-    {
-        Clear();
-    }
-
     public static bool Decode_Boolean_From_String(string value)
     {
         if(value==null)  return false;
