@@ -169,6 +169,19 @@ public class YNamedParameterBoolThreadSafe : YNamedParameter {
     public void Disable () {
         Set_False ();
     }
+    public override string GetString()  {
+        if ( value==true ) return("true");
+        return("false");
+    }
+    public override void SetString(string s) {
+        // Read with the same words as YNamedParameterBool, then stored once through the lock.
+        YNamedParameterBool parsed = new YNamedParameterBool ( name, path, default_value, default_value );
+        parsed.SetString ( s );
+        value = parsed.value;
+    }
+    public override void Reset () {
+        value = default_value;
+    }
 }
 public class YNamedParameterSelector : YNamedParameter {
     public string [] values = null;
@@ -242,6 +255,9 @@ public class YNamedParameterList : YNamedParameter {
     public void Sort_By_Group_By_Name () {
     }
     public override void Reset() {
+        for ( int i = 0; i < list.Count; i++ ) {
+            list [ i ].Reset ();
+        }
     }
     /// <summary>
     /// Reads child elements named "a" (any case) under an "attributes" child. Each has n for the
@@ -273,8 +289,7 @@ public class YNamedParameterList : YNamedParameter {
     }
     /// <summary>
     /// Like Load_From_Xml_Node, but it reads the "a" elements directly under object_node and calls
-    /// Reset first. Reset does nothing on this class, so parameters missing from the XML keep their
-    /// current values.
+    /// Reset first, so parameters missing from the XML go back to their defaults.
     /// </summary>
     public void Load_From_Xml_Node_Direct ( XmlNode object_node ) {
         try {

@@ -102,8 +102,9 @@ public class YNode{
                 }
             }
 
-            //look under us if we have a node with this name
-            YNode node = Find_By_Name(my_name);
+            //look among our own children for a node with this name, as Path does
+            YNode node = null;
+            for (int i = 0; i < count && node == null; i++) { if (ByIndex(i).name == my_name) node = ByIndex(i); }
 
             if (node != null)
             {
@@ -754,6 +755,13 @@ public class YNode{
     // legacy binary helpers and data conversions --------->
     public void Contents_Set_Binary_As_HEX(byte[] data)
     {
+        if(data==null)
+        {
+            contents="";
+            return;
+        }
+
+        contents=Convert.ToHexString(data);
     }
 
 
@@ -819,7 +827,7 @@ public class YNode{
     }
     public string Serialize_Get_Safe_Attribute_Value(string what_attribute_value)
     {
-        return what_attribute_value;
+        return XmlSafeString_Encode(what_attribute_value);
     }
     public string Serialize_Get_Safe_Node_Name(string what_node_name)
     {
@@ -827,7 +835,7 @@ public class YNode{
     }
     public string Serialize_Get_Safe_Node_Contents(string what_node_contents)
     {
-        return what_node_contents;
+        return XmlSafeString_Encode(what_node_contents);
     }
 
 
@@ -848,9 +856,8 @@ public class YNode{
         for(int i=0;i<what_node.attributes_count;i++)
         {
             YNode attribute=what_node.attributes.ByIndex(i);
-            // This writer does not escape names, values or contents; the Serialize_Get_Safe_*
-            // methods return their input unchanged. Text containing "<", "&" or quotes therefore
-            // produces XML that may not load back.
+            // Names are written as they are; attribute values and contents are escaped by the
+            // Serialize_Get_Safe_* methods, so "<", "&" and quotes load back.
             sb.Append(" "+Serialize_Get_Safe_Attribute_Name(attribute.name)+"=\""+Serialize_Get_Safe_Attribute_Value(attribute.contents)+"\"");
         }
 

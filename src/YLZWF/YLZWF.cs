@@ -220,9 +220,9 @@ namespace YLZWF
 		{
 			Clear();
 
-			// Only bytes 0 to 254 get initial codes here, so the first added phrase receives code
-			// 255.
-			for ( int n = 0; n < 255; n++ )
+			// Every byte value 0 to 255 gets its initial code, so the first added phrase receives
+			// code 256.
+			for ( int n = 0; n < 256; n++ )
 			{
 				LZWFEntry entry = new LZWFEntry();
 				entry.SetSize( 1 );
