@@ -57,7 +57,7 @@ public class YGameSystem_Texture_List
 {
     public void Clear()
     {
-
+        list.Clear();
     }
 
 

@@ -244,7 +244,7 @@ public class YNAV_Pathfinder
 
 
             Generate_Path(n1, n2);
-            Decode_Path(n2, true);
+            Decode_Path_ByDistanceMatch(n2, true);
 
 
 

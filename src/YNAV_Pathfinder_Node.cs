@@ -154,6 +154,7 @@ public class YNAV_Pathfinder_Node_List
             ret = new YNAV_Pathfinder_Node();
             ret.x = x;
             ret.z = z;
+            ret.elevation = 0; // as XML loading gives when "e" is absent
             ret.owner_object = reference_for_new_nodes;
 
             this.list.Add(ret);

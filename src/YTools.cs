@@ -505,7 +505,7 @@ public class YTools
 
             if (is_dual_side == true)
             {
-                mesh_segment.Reverse_Order_Self();
+                mesh_seg.Reverse_Order_Self();
                 fence_mesh.Append_Mesh(mesh_seg);
             }
 
@@ -656,7 +656,7 @@ public class YTools
 
                 if (is_dual_side == true)
                 {
-                    mesh_segment.Reverse_Order_Self();
+                    mesh_seg.Reverse_Order_Self();
                     fence_mesh.Append_Mesh(mesh_seg);
                 }
 
@@ -787,7 +787,7 @@ public class YTools
 
             if (is_dual_side == true)
             {
-                mesh_segment.Reverse_Order_Self();
+                mesh_seg.Reverse_Order_Self();
                 fence_mesh.Append_Mesh(mesh_seg);
             }
 

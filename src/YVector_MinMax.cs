@@ -191,21 +191,20 @@ public struct YVector_MinMax
     }
 
     /// <summary>
-    /// Every axis interpolates between the x bounds only, so results are in x units on all three
-    /// axes.
+    /// Each axis interpolates between its own bounds: u for x, v for y and w for z.
     /// </summary>
     public YVector Get_UVW(float u, float v, float w = 0.0f)
     {
         return new YVector
         {
             x = max_vector.x * u + min_vector.x * (1.0f - u),
-            y = max_vector.x * v + min_vector.x * (1.0f - v),
-            z = max_vector.x * w + min_vector.x * (1.0f - w)
+            y = max_vector.y * v + min_vector.y * (1.0f - v),
+            z = max_vector.z * w + min_vector.z * (1.0f - w)
         };
     }
 
     /// <summary>
-    /// The default w range of 0 to 0 collapses z to the min x value.
+    /// The default w range of 0 to 0 collapses z to the min z value.
     /// </summary>
     public YVector_MinMax Get_UVW_Crop(float u_from, float u_to, float v_from, float v_to, float w_from = 0.0f, float w_to = 0.0f)
     {

@@ -37,14 +37,14 @@ public class YVector_Spatial_Tree_List
 
         sublists = new YVector_Spatial_Tree_List[4];
 
-        // Children take their ranges from Get_UVW_Crop, whose values all derive from the x bounds;
-        // the centre computed here is not used.
+        // Children take their ranges from Get_UVW_Crop: x and z are cut in halves and y is kept
+        // whole; the centre computed here is not used.
         YVector c = range_hits.Get_Center();
 
         sublists[0] = new YVector_Spatial_Tree_List();
         sublists[0].level = level + 1;
         sublists[0].id += "0";
-        sublists[0].range_hits = range_hits.Get_UVW_Crop(0.0f, 0.5f, 0.0f, 0.5f, 0.0f, 0.0f);
+        sublists[0].range_hits = range_hits.Get_UVW_Crop(0.0f, 0.5f, 0.0f, 1.0f, 0.0f, 0.5f);
         sublists[0].range_contents.Reset();
         sublists[0].Subdivide(iterations - 1);
 
@@ -52,21 +52,21 @@ public class YVector_Spatial_Tree_List
         sublists[1].level = level + 1;
         // Child ids are a single digit, not prefixed by the parent's, and repeat between children.
         sublists[1].id += "1";
-        sublists[1].range_hits = range_hits.Get_UVW_Crop(0.5f, 1.0f, 0.0f, 0.5f, 0.0f, 0.0f);
+        sublists[1].range_hits = range_hits.Get_UVW_Crop(0.5f, 1.0f, 0.0f, 1.0f, 0.0f, 0.5f);
         sublists[1].range_contents.Reset();
         sublists[1].Subdivide(iterations - 1);
 
         sublists[2] = new YVector_Spatial_Tree_List();
         sublists[2].level = level + 1;
         sublists[2].id += "0";
-        sublists[2].range_hits = range_hits.Get_UVW_Crop(0.0f, 0.5f, 0.5f, 1.0f, 0.0f, 0.0f);
+        sublists[2].range_hits = range_hits.Get_UVW_Crop(0.0f, 0.5f, 0.0f, 1.0f, 0.5f, 1.0f);
         sublists[2].range_contents.Reset();
         sublists[2].Subdivide(iterations - 1);
 
         sublists[3] = new YVector_Spatial_Tree_List();
         sublists[3].level = level + 1;
         sublists[3].id += "1";
-        sublists[3].range_hits = range_hits.Get_UVW_Crop(0.5f, 1.0f, 0.5f, 1.0f, 0.0f, 0.0f);
+        sublists[3].range_hits = range_hits.Get_UVW_Crop(0.5f, 1.0f, 0.0f, 1.0f, 0.5f, 1.0f);
         sublists[3].range_contents.Reset();
         sublists[3].Subdivide(iterations - 1);
     }
