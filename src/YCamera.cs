@@ -135,11 +135,9 @@ public class YCamera {
 			// Limit - actual
 			if (position_actual.distance < distance_range.min_distance) {
 				position_actual.distance = distance_range.min_distance;
-				return;
 			}
 			else if (position_actual.distance > distance_range.max_distance) {
 				position_actual.distance = distance_range.max_distance;
-				return;
 			}
 
 			// Limit - magnet

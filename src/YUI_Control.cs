@@ -1360,11 +1360,11 @@ public class YUI_Control
 
     r = range.Clone();
 
-    // padding
+    // padding, then the whole range moves by the scroll
     r.x_from += ((int)(padding.left_factor * base_size) - scroll_x);
-    r.x_to -= ((int)(padding.right_factor * base_size) - scroll_x);
+    r.x_to -= ((int)(padding.right_factor * base_size) + scroll_x);
     r.y_from += ((int)(padding.top_factor * base_size) - scroll_y);
-    r.y_to -= ((int)(padding.bottom_factor * base_size) - scroll_y);
+    r.y_to -= ((int)(padding.bottom_factor * base_size) + scroll_y);
 
     return r;
   }
@@ -1815,9 +1815,9 @@ public class YUI_Control
 
           c.range.x_from = remaining_working_range.x_from;
           c.range.x_to = remaining_working_range.x_to;
-          // With y_to 99 and height 10, this sets y_from to 88, so the child spans rows 88..99.
-          // The working range then ends at row 87.
-          c.range.y_from = remaining_working_range.y_to - c.size.height - 1;
+          // With y_to 99 and height 10, this sets y_from to 90, so the child spans rows 90..99.
+          // The working range then ends at row 89.
+          c.range.y_from = remaining_working_range.y_to - c.size.height + 1;
           c.range.y_to = remaining_working_range.y_to;
 
           c.position.left = c.range.x_from;
@@ -1862,9 +1862,9 @@ public class YUI_Control
         {
           c.Update_Size_From_Parent(remaining_working_range, base_size);
 
-          // With x_to 299 and width 50, this sets x_from to 248, so the child spans columns
-          // 248..299. The working range then ends at column 247.
-          c.range.x_from = remaining_working_range.x_to - c.size.width - 1;
+          // With x_to 299 and width 50, this sets x_from to 250, so the child spans columns
+          // 250..299. The working range then ends at column 249.
+          c.range.x_from = remaining_working_range.x_to - c.size.width + 1;
           c.range.x_to = remaining_working_range.x_to;
           c.range.y_from = remaining_working_range.y_from;
           c.range.y_to = remaining_working_range.y_to;
@@ -2114,7 +2114,7 @@ public class YUI_Control
 
           alignment = YUI_Control_Alignment.YUI_Control_Alignment_BOTTOM;
 
-          size.height_as_parent_width_factor = height_as_height_factor;
+          size.height_as_parent_height_factor = height_as_height_factor;
         
           size.width_as_parent_width_factor = 1.0;
 
@@ -2800,9 +2800,20 @@ public class YUI_Control
   {
     try
     {
+      if (visible == false) return null;
+      if (enabled == false) return null;
+      if (range.is_Position_Inside(x, y) == false) return null;
 
-      return null;
+      // SubControls must have priority from back to front
+      for (int i = controls.Count - 1; i >= 0; i--)
+      {
+        YUI_Control c = controls[i].Find_Deepest_Clickable_At_Position(x, y);
+        if (c != null) return c;
+      }
 
+      if (clickable == false) return null;
+
+      return this;
     }
     catch (Exception e)
     {
@@ -3074,7 +3085,7 @@ public class YUI_Control
 
       // Flags like this one are true when the attribute is merely present. wrap="false" still
       // enables wrapping.
-      alignment_wrap_flag = Get_Xml_Attribute_Exists_Any(node, "wrap,wrp,w,align_wrap,alw", "");
+      alignment_wrap_flag = Get_Xml_Attribute_Exists_Any(node, "wrap,wrp,align_wrap,alw", "");
 
       //----------
 
@@ -3131,7 +3142,7 @@ public class YUI_Control
 
       }
 
-      scrollable_horizontal = Get_Xml_Attribute_Exists_Any(node, "scroll_horizontal,scrollable_horizonta,scrollh,scroll_h", "");
+      scrollable_horizontal = Get_Xml_Attribute_Exists_Any(node, "scroll_horizontal,scrollable_horizontal,scrollh,scroll_h", "");
 
 
       //--------------------------------------------------
@@ -4319,7 +4330,13 @@ public class YUI_Control
         if (id != "")
         {
           namepath += "_" + Generate_Mapping_Get_Safe_Id(id);
+          collector.Add("  public const string " + namepath + " = \"" + id + "\";");
         }
+      }
+
+      for (int i = 0; i < controls.Count; i++)
+      {
+        controls[i].Generate_Mapping_Walker(collector, namepath);
       }
     }
 
@@ -4356,6 +4373,7 @@ public class YUI_Control
       lines.Add("");
       lines.Add("}");
 
+      s = String.Join("\n", lines);
 
       return s;
     }

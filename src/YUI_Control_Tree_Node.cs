@@ -162,9 +162,17 @@ public class YUI_Control_Tree_Node
     }
 
     /// <summary>
-    /// Does nothing; calling it leaves the order of the children as it is.
+    /// Orders the children by sorting_text (ordinal); with is_nodes their own children are sorted
+    /// too, at every depth.
     /// </summary>
     public void Sort(bool is_nodes = false)
     {
+        if (this.nodes == null) { return; }
+        this.nodes.Sort((a, b) => string.CompareOrdinal(a.sorting_text, b.sorting_text));
+        if (!is_nodes) { return; }
+        for (int j = 0; j < Count(); j++)
+        {
+            this.nodes[j].Sort(true);
+        }
     }
 }
