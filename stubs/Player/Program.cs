@@ -2,7 +2,6 @@
 // project attaches, calls each MonoBehaviour's Start once, then Update and the camera's OnRenderImage
 // every frame (about 60 a second) until Application.Quit.
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -24,14 +23,7 @@ public static class Player
         GameObject entry_object = new GameObject("Galrazo");
         entry_object.AddComponent<GalrazoDemosceneUnityEntryPoint>();
 
-        List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        foreach (GameObject game_object in new List<GameObject>(GameObject.live))
-        {
-            foreach (Component component in game_object.GetComponents())
-            {
-                if (component is MonoBehaviour behaviour) behaviours.Add(behaviour);
-            }
-        }
+        MonoBehaviour[] behaviours = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>();
 
         foreach (MonoBehaviour behaviour in behaviours) Call(behaviour, "Start");
         Console.WriteLine("camera rect: " + camera.rect.x + " " + camera.rect.y + " " + camera.rect.width + " " + camera.rect.height);
@@ -41,7 +33,10 @@ public static class Player
         while (!Application.quitRequested)
         {
             foreach (MonoBehaviour behaviour in behaviours) Call(behaviour, "Update");
-            foreach (MonoBehaviour behaviour in behaviours) Call(behaviour, "OnRenderImage", source, destination);
+            foreach (MonoBehaviour behaviour in behaviours)
+            {
+                if (behaviour.gameObject == camera_object) Call(behaviour, "OnRenderImage", source, destination);
+            }
             Thread.Sleep(16);
         }
         return 0;

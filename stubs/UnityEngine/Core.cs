@@ -7,6 +7,21 @@ namespace UnityEngine
     public class Object
     {
         public string name { get; set; }
+
+        /// <summary>Every component of that type on an active GameObject of the scene.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Component
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject game_object in GameObject.live)
+            {
+                if (!game_object.activeInHierarchy) continue;
+                foreach (Component component in game_object.components)
+                {
+                    if (component is T match) found.Add(match);
+                }
+            }
+            return found.ToArray();
+        }
     }
 
     public class Component : Object
@@ -52,10 +67,10 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        /// <summary>Every GameObject created and not destroyed: the scene.</summary>
-        public static readonly List<GameObject> live = new List<GameObject>();
+        /// <summary>Every GameObject created: the scene.</summary>
+        internal static readonly List<GameObject> live = new List<GameObject>();
 
-        private readonly List<Component> components = new List<Component>();
+        internal readonly List<Component> components = new List<Component>();
 
         public Transform transform { get; }
         public int layer { get; set; }
@@ -107,11 +122,6 @@ namespace UnityEngine
                 if (component is T found) return found;
             }
             return null;
-        }
-
-        public List<Component> GetComponents()
-        {
-            return new List<Component>(components);
         }
 
         /// <summary>An active object of that name, else null.</summary>

@@ -52,10 +52,9 @@ public class ShowTests
                 Assert.Equal(scene == sequence.scene_reference, ((YEngine_Group_Object_Unity)scene.group).game_object.activeSelf);
             }
             int filled = 0;
-            foreach (GameObject game_object in new List<GameObject>(GameObject.live))
+            foreach (MeshFilter filter in Object.FindObjectsOfType<MeshFilter>())
             {
-                MeshFilter filter = game_object.GetComponent<MeshFilter>();
-                if (filter != null && game_object.activeInHierarchy && Is_Under(game_object, shown) && filter.mesh.vertices.Length > 0) filled++;
+                if (Is_Under(filter.gameObject, shown) && filter.mesh.vertices.Length > 0) filled++;
             }
             Assert.True(filled > 0, sequence.scene_reference.GetType().Name + " shows no mesh with vertices");
         }
