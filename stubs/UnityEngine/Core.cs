@@ -46,8 +46,16 @@ namespace UnityEngine
         public Vector3 position { get; set; }
         public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
         public Quaternion rotation { get; set; } = new Quaternion(0, 0, 0, 1);
-        public Vector3 eulerAngles { get; set; }
         public Transform parent { get; private set; }
+
+        private Vector3 euler_angles;
+
+        /// <summary>Setting the angles sets the rotation, as in Unity.</summary>
+        public Vector3 eulerAngles
+        {
+            get { return euler_angles; }
+            set { euler_angles = value; rotation = Quaternion.Euler(value.x, value.y, value.z); }
+        }
 
         public void SetParent(Transform new_parent)
         {
@@ -61,7 +69,6 @@ namespace UnityEngine
             float pitch = -(float)(Math.Atan2(dy, Math.Sqrt(dx * dx + dz * dz)) * 180.0 / Math.PI);
             float yaw = (float)(Math.Atan2(dx, dz) * 180.0 / Math.PI);
             eulerAngles = new Vector3(pitch, yaw, 0);
-            rotation = Quaternion.Euler(pitch, yaw, 0);
         }
     }
 

@@ -142,12 +142,10 @@ namespace UnityEngine
         public void SetFloat(string property_name, float value) { floats[property_name] = value; }
         public float GetFloat(string property_name) { return floats.TryGetValue(property_name, out float value) ? value : 0f; }
         public void SetInt(string property_name, int value) { ints[property_name] = value; }
-        public int GetInt(string property_name) { return ints.TryGetValue(property_name, out int value) ? value : 0; }
         public void SetVector(string property_name, Vector4 value) { vectors[property_name] = value; }
         public Vector4 GetVector(string property_name) { return vectors.TryGetValue(property_name, out Vector4 value) ? value : new Vector4(); }
         public void EnableKeyword(string keyword) { keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
     }
 
     public class Texture : Object

@@ -1,21 +1,15 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class CameraComponentTests
 {
-    private static void Call(object target, string method_name, params object[] arguments)
-    {
-        target.GetType().GetMethod(method_name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, arguments);
-    }
-
     private static Rect Rect_For_Screen(int width, int height)
     {
         Screen.width = width;
         Screen.height = height;
         GameObject camera_object = new GameObject("aspect camera");
         Camera camera = camera_object.AddComponent<Camera>();
-        Call(camera_object.AddComponent<FixedAspectRatio>(), "Start");
+        ShowTests.Call(camera_object.AddComponent<FixedAspectRatio>(), "Start");
         Screen.width = 1920;
         Screen.height = 1080;
         return camera.rect;
@@ -39,12 +33,12 @@ public class CameraComponentTests
     {
         OSMSharpnessController sharpness = new GameObject("sharp camera").AddComponent<OSMSharpnessController>();
         RenderTexture source = new RenderTexture(1920, 1080, 24);
-        Call(sharpness, "OnRenderImage", source, source);
+        ShowTests.Call(sharpness, "OnRenderImage", source, source);
 
         sharpness.material = new Material(Shader.Find("Custom/OSMSharpness"));
         sharpness.pixel_span = 2f;
         sharpness.pixel_power = 3f;
-        Call(sharpness, "OnRenderImage", source, source);
+        ShowTests.Call(sharpness, "OnRenderImage", source, source);
 
         Assert.Equal(2f / 1920f, sharpness.material.GetFloat("_SharpnessWidth"));
         Assert.Equal(2f / 1080f, sharpness.material.GetFloat("_SharpnessHeight"));

@@ -7,7 +7,8 @@ using Xunit;
 
 public class ShowTests
 {
-    private static void Call(object target, string method_name, params object[] arguments)
+    /// <summary>Calls a method that Unity finds by name, as the player does.</summary>
+    internal static void Call(object target, string method_name, params object[] arguments)
     {
         target.GetType().GetMethod(method_name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, arguments);
     }
