@@ -3858,7 +3858,8 @@ public class YUI_Control
     {
 
       // Tracking is wiped for this whole subtree at every level of the recursion. After a press,
-      // only the control returned holds a tracking object.
+      // only the control returned holds a tracking object, and a clickable vertically scrollable
+      // control above it, so a drag over its items can scroll it.
       Pointer_Up_Clear_Tracking();
 
       int i;
@@ -3889,7 +3890,17 @@ public class YUI_Control
           // children overlap.
           r = controls[controls.Count - 1 - i].Pointer_Down(x, y);
 
-          if (r != null) return r;
+          if (r != null)
+          {
+            if ((scrollable_vertical == true) && (clickable == true))
+            {
+              tracking = new YUI_Control_Pointer_Tracking();
+              tracking.Pointer_Down(x, y);
+              tracking.Pointer_Move(x, y);
+            }
+
+            return r;
+          }
         }
 
         // Only clickable controls start tracking. A press on a non-clickable area that no child
@@ -4307,7 +4318,12 @@ public class YUI_Control
   {
     try
     {
-      return id;
+      String s = "";
+
+      // Every character that can't stand in a C# name becomes '_'.
+      foreach (char c in id) s += (Char.IsLetterOrDigit(c) || (c == '_')) ? c : '_';
+
+      return s;
     }
     catch (Exception e)
     {

@@ -91,6 +91,31 @@ public class InteractionTests
     }
 
     [Fact]
+    public void Scroll_List_Scrolls_When_Dragged_Over_A_Row_And_Maps_Safe_Names()
+    {
+        YUI_Control root = new YUI_Control();
+        root.Load_From_Xml_String(
+            "<ui id='root'><c id='list' align='all' scroll='limit' click=''>" +
+            "<c id='row-1' align='top' h='60' click=''/><c id='row-2' align='top' h='60' click=''/>" +
+            "<c id='row-3' align='top' h='60' click=''/><c id='row-4' align='top' h='60' click=''/>" +
+            "</c></ui>");
+        root.RealignCustom(0, 299, 0, 99, 1);
+        YUI_Control list = root.By_Id("list");
+        YUI_Control row = root.By_Id("row-2");
+
+        Assert.Same(row, root.Pointer_Down(150, 70));
+        Assert.Same(row, root.Pointer_Up(150, 70));
+
+        root.Pointer_Down(150, 70);
+        root.Pointer_Move(150, 20);
+        Assert.Equal(50, list.scroll_y);
+        Assert.Null(root.Pointer_Up(150, 20));
+
+        string mapping = root.Generate_Mapping("Ids");
+        Assert.Contains("public const string _root_list_row_4 = \"row-4\";", mapping);
+    }
+
+    [Fact]
     public void Tree_Nodes_Sort_By_Their_Sorting_Text()
     {
         YUI_Control_Tree_Node tree = new YUI_Control_Tree_Node(null);
