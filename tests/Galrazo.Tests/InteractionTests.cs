@@ -14,10 +14,10 @@ public class InteractionTests
         "</c>" +
         "</ui>";
 
-    private static YUI_Control Load_Layout()
+    private static YUI_Control Load_Layout(string layout = Layout)
     {
         YUI_Control root = new YUI_Control();
-        root.Load_From_Xml_String(Layout);
+        root.Load_From_Xml_String(layout);
         root.RealignCustom(0, 299, 0, 99, 1);
         return root;
     }
@@ -93,13 +93,11 @@ public class InteractionTests
     [Fact]
     public void Scroll_List_Scrolls_When_Dragged_Over_A_Row_And_Maps_Safe_Names()
     {
-        YUI_Control root = new YUI_Control();
-        root.Load_From_Xml_String(
+        YUI_Control root = Load_Layout(
             "<ui id='root'><c id='list' align='all' scroll='limit' click=''>" +
             "<c id='row-1' align='top' h='60' click=''/><c id='row-2' align='top' h='60' click=''/>" +
             "<c id='row-3' align='top' h='60' click=''/><c id='row-4' align='top' h='60' click=''/>" +
             "</c></ui>");
-        root.RealignCustom(0, 299, 0, 99, 1);
         YUI_Control list = root.By_Id("list");
         YUI_Control row = root.By_Id("row-2");
 
