@@ -135,12 +135,13 @@ public class Galrazo_Scene_Rocket_Controls : DMS_Scene
 		camera.Update_Position();
 		camera.angles = camera_angles;
 		camera.Update_Angles();
-		// Clip planes and shadow distance scale with the camera's Z distance; at final z = -5 that
-		// gives near 1 and far 10. A z of zero would make both zero.
-		camera.z_near=(float)Math.Abs(camera.position.z*0.2);
-		camera.z_far=(float)Math.Abs(camera.position.z*2.0);
+		// Clip planes and shadow distance scale with the camera's distance from the origin; at the
+		// final position that gives near about 1.2 and far about 11.8, and it never reaches zero.
+		float cam_dist = camera.position.Length_XYZ();
+		camera.z_near=cam_dist*0.2f;
+		camera.z_far=cam_dist*2.0f;
 		camera.Update_ZRange();
-		engine.Quality_Set_Shadows_Distance((float)Math.Abs(camera.position.z*2.0));
+		engine.Quality_Set_Shadows_Distance(cam_dist*2.0f);
 
 	} catch(Exception e){ throw new Exception(this.GetType().Name+"."+System.Reflection.MethodBase.GetCurrentMethod().Name+"() - failed\n"+e.Message); } }
 }
