@@ -23,8 +23,12 @@ public class OSMSharpnessController : MonoBehaviour
             material.SetFloat("_SharpnessHeight", height_inv);
             material.SetFloat("_SharpnessPower", power_of_sharp);
 
-            // The blit happens only when a material is assigned.
+            // The material blit happens only when a material is assigned.
             Graphics.Blit(source, destination, material);
+        }
+        else
+        {
+            Graphics.Blit(source, destination);
         }
     }
 }

@@ -226,7 +226,7 @@ namespace UnityEngine
     public static class Graphics
     {
         /// <summary>Nothing to draw.</summary>
-        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+        public static void Blit(Texture source, RenderTexture dest, Material mat = null) { }
     }
 
     public class Camera : Behaviour
