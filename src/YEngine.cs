@@ -259,12 +259,15 @@ public class YEngine
             if (result.meshes_count <= 0)
                 Log("error - no meshes in " + xml_resource_name);
 
-            // Mirroring X and flipping texture V is applied on every call; isBlenderPostprocessing
-            // does not change this.
+            // Mirroring X and flipping texture V is applied only when isBlenderPostprocessing is
+            // true.
             YTriangle_Mesh ttt = result.Merge_Meshes();
             // Boundaries are recalculated last so they reflect the mirrored positions.
-            ttt.Mirror_X_With_Normal_Control();
-            ttt.Mirror_Texture_Vs();
+            if (isBlenderPostprocessing)
+            {
+                ttt.Mirror_X_With_Normal_Control();
+                ttt.Mirror_Texture_Vs();
+            }
             ttt.Boundaries_Update();
             return ttt;
         }
