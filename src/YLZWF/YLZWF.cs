@@ -254,7 +254,7 @@ namespace YLZWF
 			dictionary.InitializeWithStandardCodes();
 
 			LZWFEntry lastPhrase = new LZWFEntry();
-			lastPhrase.SetSize( maxPhraseLength );
+			lastPhrase.SetSize( maxPhraseLength + 1 );
 
 			for( int n = 0, rawDataLength = data.Length; n < rawDataLength; n ++ )
 			{
@@ -280,9 +280,9 @@ namespace YLZWF
 
 				lastPhrase.AppendVariableSizePhraseCharacter( rawChar );
 
-				// The phrase grew past the longest known match: register it, emit the code of the
-				// prefix that did match, and restart from the last byte.
-				if ( dictionary.GetVariableSizePhraseMatchIndex( lastPhrase ) < 0 ) // ( it's a new phrase )
+				// The phrase grew past the longest known match or the length limit: register it, emit
+				// the code of the prefix that did match, and restart from the last byte.
+				if ( lastPhrase.variableSize > maxPhraseLength || dictionary.GetVariableSizePhraseMatchIndex( lastPhrase ) < 0 ) // ( it's a new phrase )
 				{
 					dictionary.CreateNewEntryFromVariableSizePhrase( lastPhrase );
 
@@ -296,6 +296,7 @@ namespace YLZWF
 				}
 			}
 
+			if ( lastPhrase.variableSize > 0 )
 			{
 				// Flushes the phrase still pending after the last byte.
 				ushort lastPhraseCode = (ushort) dictionary.GetVariableSizePhraseMatchIndex( lastPhrase );
@@ -457,9 +458,9 @@ namespace YLZWF
 				}
 			}
 
-			// Compares the plain byte sum of the output to the header value; reordered bytes would
-			// pass this check.
-			if ( chkSumRaw != chkSumRawTest )
+			// Compares the low 32 bits of the plain byte sum of the output to the header value;
+			// reordered bytes would pass this check.
+			if ( chkSumRaw != ( chkSumRawTest & 0xFFFFFFFFL ) )
 			{
 				throw new System.Exception( "invalid checksum, expected " + chkSumRaw.ToString() + ", received " + chkSumRawTest.ToString() );
 			}
