@@ -136,44 +136,44 @@ public class YMapNet {
                 // Primary x and y are rounded to two decimals, so a save and load can move scene
                 // corners by up to 0.005 and may nudge points across shared edges; z, w and all
                 // secondary values keep the default format.
-                YXML.Add_String_Node(xml, node_a_p, "x", tr.a.primary.x.ToString("0.##"));
-                YXML.Add_String_Node(xml, node_a_p, "y", tr.a.primary.y.ToString("0.##"));
-                YXML.Add_String_Node(xml, node_a_p, "z", tr.a.primary.z.ToString());
-                YXML.Add_String_Node(xml, node_a_p, "w", tr.a.primary.w.ToString());
+                YXML.Add_String_Node(xml, node_a_p, "x", tr.a.primary.x.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_a_p, "y", tr.a.primary.y.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_a_p, "z", tr.a.primary.z.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_a_p, "w", tr.a.primary.w.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 System.Xml.XmlElement node_a_s = xml.CreateElement("s");
                 node_a.AppendChild(node_a_s);
-                YXML.Add_String_Node(xml, node_a_s, "x", tr.a.secondary.x.ToString());
-                YXML.Add_String_Node(xml, node_a_s, "y", tr.a.secondary.y.ToString());
-                YXML.Add_String_Node(xml, node_a_s, "z", tr.a.secondary.z.ToString());
-                YXML.Add_String_Node(xml, node_a_s, "w", tr.a.secondary.w.ToString());
+                YXML.Add_String_Node(xml, node_a_s, "x", tr.a.secondary.x.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_a_s, "y", tr.a.secondary.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_a_s, "z", tr.a.secondary.z.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_a_s, "w", tr.a.secondary.w.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 System.Xml.XmlElement node_b = xml.CreateElement("b");
                 node_t.AppendChild(node_b);
                 System.Xml.XmlElement node_b_p = xml.CreateElement("p");
                 node_b.AppendChild(node_b_p);
-                YXML.Add_String_Node(xml, node_b_p, "x", tr.b.primary.x.ToString("0.##"));
-                YXML.Add_String_Node(xml, node_b_p, "y", tr.b.primary.y.ToString("0.##"));
-                YXML.Add_String_Node(xml, node_b_p, "z", tr.b.primary.z.ToString());
-                YXML.Add_String_Node(xml, node_b_p, "w", tr.b.primary.w.ToString());
+                YXML.Add_String_Node(xml, node_b_p, "x", tr.b.primary.x.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_b_p, "y", tr.b.primary.y.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_b_p, "z", tr.b.primary.z.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_b_p, "w", tr.b.primary.w.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 System.Xml.XmlElement node_b_s = xml.CreateElement("s");
                 node_b.AppendChild(node_b_s);
-                YXML.Add_String_Node(xml, node_b_s, "x", tr.b.secondary.x.ToString());
-                YXML.Add_String_Node(xml, node_b_s, "y", tr.b.secondary.y.ToString());
-                YXML.Add_String_Node(xml, node_b_s, "z", tr.b.secondary.z.ToString());
-                YXML.Add_String_Node(xml, node_b_s, "w", tr.b.secondary.w.ToString());
+                YXML.Add_String_Node(xml, node_b_s, "x", tr.b.secondary.x.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_b_s, "y", tr.b.secondary.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_b_s, "z", tr.b.secondary.z.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_b_s, "w", tr.b.secondary.w.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 System.Xml.XmlElement node_c = xml.CreateElement("c");
                 node_t.AppendChild(node_c);
                 System.Xml.XmlElement node_c_p = xml.CreateElement("p");
                 node_c.AppendChild(node_c_p);
-                YXML.Add_String_Node(xml, node_c_p, "x", tr.c.primary.x.ToString("0.##"));
-                YXML.Add_String_Node(xml, node_c_p, "y", tr.c.primary.y.ToString("0.##"));
-                YXML.Add_String_Node(xml, node_c_p, "z", tr.c.primary.z.ToString());
-                YXML.Add_String_Node(xml, node_c_p, "w", tr.c.primary.w.ToString());
+                YXML.Add_String_Node(xml, node_c_p, "x", tr.c.primary.x.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_c_p, "y", tr.c.primary.y.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_c_p, "z", tr.c.primary.z.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_c_p, "w", tr.c.primary.w.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 System.Xml.XmlElement node_c_s = xml.CreateElement("s");
                 node_c.AppendChild(node_c_s);
-                YXML.Add_String_Node(xml, node_c_s, "x", tr.c.secondary.x.ToString());
-                YXML.Add_String_Node(xml, node_c_s, "y", tr.c.secondary.y.ToString());
-                YXML.Add_String_Node(xml, node_c_s, "z", tr.c.secondary.z.ToString());
-                YXML.Add_String_Node(xml, node_c_s, "w", tr.c.secondary.w.ToString());
+                YXML.Add_String_Node(xml, node_c_s, "x", tr.c.secondary.x.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_c_s, "y", tr.c.secondary.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_c_s, "z", tr.c.secondary.z.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                YXML.Add_String_Node(xml, node_c_s, "w", tr.c.secondary.w.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
         }
         catch (System.Exception ex) {
