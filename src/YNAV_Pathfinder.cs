@@ -329,7 +329,7 @@ public class YNAV_Pathfinder
     {
 
         path_spline = new YSpline("");
-        if (path.list.Count <= 1) { return; } //no points in path
+        if (path.list.Count <= 0) { return; } //no points in path
 
         path_spline.Set_Size(path.list.Count + 1);
 
@@ -467,7 +467,7 @@ public class YNAV_Pathfinder
                     //split into chunks shorter than criteria
 
 
-                    float int_division_check = (float)(length / (double)distance_criteria) + 1f;
+                    float int_division_check = (float)Math.Floor(length / (double)distance_criteria) + 1f;
 
 
 
@@ -570,9 +570,9 @@ public class YNAV_Pathfinder
                     continue;
                 }
 
-                // Among the candidates, this keeps the one with the largest gap in accumulated
-                // distance.
-                if (Math.Abs(node_finish.accumulated_distance - check.accumulated_distance) > Math.Abs(node_finish.accumulated_distance - best.accumulated_distance))
+                // Among the candidates, this keeps the one whose gap in accumulated distance best
+                // matches its link length.
+                if (Math.Abs(Math.Abs(node_finish.accumulated_distance - check.accumulated_distance) - node_finish.DistanceTo(check)) < Math.Abs(Math.Abs(node_finish.accumulated_distance - best.accumulated_distance) - node_finish.DistanceTo(best)))
                 {
                     best = check;
                     continue;
