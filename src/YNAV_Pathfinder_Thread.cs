@@ -231,7 +231,7 @@ public class YNAV_Pathfinder_Thread // for automatic pathfinding
 
 
         }
-        catch (Exception e) { throw new Exception(GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name + "() - failed\n" + e.Message); }
+        catch (Exception e) { errors = GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name + "() - failed\n" + e.Message; }
     }
 
 
