@@ -74,7 +74,7 @@ public class YNamedParameterFloat : YNamedParameter {
         }   
     }
     public override string GetString () {
-        return(value.ToString());
+        return(value.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
     public override void  SetString(string s) {
         try {
