@@ -21,8 +21,8 @@ public class YTriangle_Indexed_MultiMesh
         }
     }
     /// <summary>
-    /// The finalizer calls Clear, so any exception from a child's Clear is rethrown from the
-    /// finalizer thread.
+    /// The finalizer calls Clear; any exception from a child's Clear is caught there and not
+    /// passed on from the finalizer thread.
     /// </summary>
     ~YTriangle_Indexed_MultiMesh()
     {
@@ -31,9 +31,9 @@ public class YTriangle_Indexed_MultiMesh
             // as much as possible prevent leaks after finalizing these objects:
             Clear();
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            throw new Exception(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name + "() - failed\n" + e.Message);
+            // nothing more can be done while finalizing; exceptions stay here.
         }
     }
 
