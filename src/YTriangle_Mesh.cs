@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System;
 using System.Text;
+using System.Globalization;
 using UnityEngine;
 using System.IO;
 using System.Threading.Tasks;
@@ -257,10 +258,10 @@ public class YTriangle_Mesh
                     v = split_rgb[i2 + 7];
                     w = split_rgb[i2 + 8];
 
-                    // Parsed colours get a w of 0, while the white default has a w of 1.
-                    q1.a.color = new YVector(YVector.StringToFloatInvariant(p), YVector.StringToFloatInvariant(q), YVector.StringToFloatInvariant(r), 0);
-                    q1.b.color = new YVector(YVector.StringToFloatInvariant(x), YVector.StringToFloatInvariant(y), YVector.StringToFloatInvariant(z), 0);
-                    q1.c.color = new YVector(YVector.StringToFloatInvariant(u), YVector.StringToFloatInvariant(v), YVector.StringToFloatInvariant(w), 0);
+                    // Parsed colours get a w of custom_alpha, while the white default has a w of 1.
+                    q1.a.color = new YVector(YVector.StringToFloatInvariant(p), YVector.StringToFloatInvariant(q), YVector.StringToFloatInvariant(r), custom_alpha);
+                    q1.b.color = new YVector(YVector.StringToFloatInvariant(x), YVector.StringToFloatInvariant(y), YVector.StringToFloatInvariant(z), custom_alpha);
+                    q1.c.color = new YVector(YVector.StringToFloatInvariant(u), YVector.StringToFloatInvariant(v), YVector.StringToFloatInvariant(w), custom_alpha);
                 }
                 else
                 {
@@ -1654,18 +1655,18 @@ public class YTriangle_Mesh
 
         for (int i = 0; i < this.triangles.Count; i++)
         {
-            // Floats are formatted with the current culture. On a culture that uses a comma as
-            // decimal separator, the numbers come out with commas.
-            sb.AppendLine("v " + this.triangles[i].a.position.x.ToString() + " " + this.triangles[i].a.position.y.ToString() + " " + this.triangles[i].a.position.z.ToString());
-            sb.AppendLine("v " + this.triangles[i].b.position.x.ToString() + " " + this.triangles[i].b.position.y.ToString() + " " + this.triangles[i].b.position.z.ToString());
-            sb.AppendLine("v " + this.triangles[i].c.position.x.ToString() + " " + this.triangles[i].c.position.y.ToString() + " " + this.triangles[i].c.position.z.ToString());
+            // Floats are formatted with the invariant culture, so the decimal separator is always
+            // a dot.
+            sb.AppendLine("v " + this.triangles[i].a.position.x.ToString(CultureInfo.InvariantCulture) + " " + this.triangles[i].a.position.y.ToString(CultureInfo.InvariantCulture) + " " + this.triangles[i].a.position.z.ToString(CultureInfo.InvariantCulture));
+            sb.AppendLine("v " + this.triangles[i].b.position.x.ToString(CultureInfo.InvariantCulture) + " " + this.triangles[i].b.position.y.ToString(CultureInfo.InvariantCulture) + " " + this.triangles[i].b.position.z.ToString(CultureInfo.InvariantCulture));
+            sb.AppendLine("v " + this.triangles[i].c.position.x.ToString(CultureInfo.InvariantCulture) + " " + this.triangles[i].c.position.y.ToString(CultureInfo.InvariantCulture) + " " + this.triangles[i].c.position.z.ToString(CultureInfo.InvariantCulture));
         }
 
         for (int i = 0; i < this.triangles.Count; i++)
         {
-            sb.AppendLine("vt " + this.triangles[i].a.position.x.ToString() + " " + this.triangles[i].a.position.y.ToString());
-            sb.AppendLine("vt " + this.triangles[i].b.position.x.ToString() + " " + this.triangles[i].b.position.y.ToString());
-            sb.AppendLine("vt " + this.triangles[i].c.position.x.ToString() + " " + this.triangles[i].c.position.y.ToString());
+            sb.AppendLine("vt " + this.triangles[i].a.texture.x.ToString(CultureInfo.InvariantCulture) + " " + this.triangles[i].a.texture.y.ToString(CultureInfo.InvariantCulture));
+            sb.AppendLine("vt " + this.triangles[i].b.texture.x.ToString(CultureInfo.InvariantCulture) + " " + this.triangles[i].b.texture.y.ToString(CultureInfo.InvariantCulture));
+            sb.AppendLine("vt " + this.triangles[i].c.texture.x.ToString(CultureInfo.InvariantCulture) + " " + this.triangles[i].c.texture.y.ToString(CultureInfo.InvariantCulture));
         }
 
         sb.AppendLine("usemtl " + material_name);
@@ -2743,7 +2744,7 @@ public class YTriangle_Mesh
     {
         try
         {
-            direction.Normalize_3D();
+            direction = direction.Normalize_3D();
 
             List<YTriangle> filtered_list;
             filtered_list = new List<YTriangle>();
