@@ -18,6 +18,7 @@ public class YUI_Color {
 	// Set
 	public void Set(string web_color, float alpha = 1.0f) {
 		try {
+			webstring = web_color;
 			r = 255.0f;
 			g = 0.0f;
 			b = 255.0f;
