@@ -27,6 +27,6 @@ public class YUI_Control_Style {
 				game_objects.Clear();
 				game_objects = null;
 			}
-		} catch (Exception e) {throw new Exception(GetType().Name+"."+System.Reflection.MethodBase.GetCurrentMethod().Name+"() - failed\n"+e.Message);}
+		} catch (Exception) {game_objects = null;} // a finalizer must not throw
 	}
 } // YUI_Control_Style
