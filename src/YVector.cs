@@ -191,8 +191,8 @@ public struct YVector
 	}
 
 	/// <summary>
-	/// Without a format, the current culture is used, so the decimal separator can be a comma and
-	/// clash with the field separator.
+	/// The invariant culture is used, so the decimal separator is always a dot and does not clash
+	/// with the field separator.
 	/// </summary>
 	public string Serialize_As_Comma_Separated_String( string? custom_format = null )
 	{
@@ -200,11 +200,11 @@ public struct YVector
 
 		if ( custom_format != null )
 		{
-			result = x.ToString( custom_format ) + "," + y.ToString( custom_format ) + "," + z.ToString( custom_format ) + "," + w.ToString( custom_format );
+			result = x.ToString( custom_format, CultureInfo.InvariantCulture ) + "," + y.ToString( custom_format, CultureInfo.InvariantCulture ) + "," + z.ToString( custom_format, CultureInfo.InvariantCulture ) + "," + w.ToString( custom_format, CultureInfo.InvariantCulture );
 		}
 		else
 		{
-			result = x.ToString() + "," + y.ToString() + "," + z.ToString() + "," + w.ToString();
+			result = x.ToString( CultureInfo.InvariantCulture ) + "," + y.ToString( CultureInfo.InvariantCulture ) + "," + z.ToString( CultureInfo.InvariantCulture ) + "," + w.ToString( CultureInfo.InvariantCulture );
 		}
 
 		return result;
@@ -606,9 +606,7 @@ public struct YVector
 		}
 
 		/// <summary>
-		/// Returns 0 inside. Otherwise it returns the distance to the point rebuilt from the
-		/// unclamped weights, and that point equals `point` itself, so outside results come out
-		/// near 0, not the true edge distance.
+		/// Returns 0 inside. Otherwise it returns the XY distance to the nearest triangle edge.
 		/// </summary>
 		public static float Nearest_Distance_Point_To_Triangle_XY( YVector point, YVector a, YVector b, YVector c )
 		{
@@ -621,11 +619,17 @@ public struct YVector
 				return 0f;
 			}
 
-			// reproject UVW back to a position
-			YVector edge = Barycentric_UVW_Resolve_XY( uvw, a, b, c );
-
 			// now, calculate distance
-			return point.Distance_To_XY( edge );
+			return MathF.Min( Distance_Point_To_Segment_XY( point, a, b ), MathF.Min( Distance_Point_To_Segment_XY( point, b, c ), Distance_Point_To_Segment_XY( point, c, a ) ) );
+		}
+
+		private static float Distance_Point_To_Segment_XY( YVector p, YVector s0, YVector s1 )
+		{
+			float dx = s1.x - s0.x;
+			float dy = s1.y - s0.y;
+			float len_sq = dx * dx + dy * dy;
+			float t = len_sq > 0f ? Math.Clamp( ( ( p.x - s0.x ) * dx + ( p.y - s0.y ) * dy ) / len_sq, 0f, 1f ) : 0f;
+			return p.Distance_To_XY( new YVector( s0.x + dx * t, s0.y + dy * t ) );
 		}
 
 		public static YVector Mix( YVector vector_a, YVector vector_b, float ratio )
@@ -1680,8 +1684,8 @@ public struct YVector
 
 
 		/// <summary>
-		/// Crossing-count test that casts from the test point to the vertex average. Exactly one
-		/// edge crossed means inside. Vertex hits return true early, and coincident vertices return
+		/// Crossing-count test that casts from the test point to the vertex average. No edge
+		/// crossed means inside. Vertex hits return true early, and coincident vertices return
 		/// false.
 		/// </summary>
 		public static bool is_Position_Hits_Triangle_XZ_Geometry_Test( YVector a, YVector b, YVector c, YVector test )
@@ -1743,7 +1747,7 @@ public struct YVector
 			// now if valid triangle
 
 
-			YVector center = new YVector( (a.x + b.x + c.x) / 3.0f, 0, (a.x + b.x + c.x) / 3.0f, 0 );
+			YVector center = new YVector( (a.x + b.x + c.x) / 3.0f, 0, (a.z + b.z + c.z) / 3.0f, 0 );
 
 			int yes = 0;
 
@@ -1760,7 +1764,7 @@ public struct YVector
 				yes++;
 			}
 
-			if ( yes == 1 )
+			if ( yes == 0 )
 			{
 				return true;
 			}
@@ -3476,8 +3480,8 @@ public struct YVector
 		
 
 		/// <summary>
-		/// The u and v weights are clamped one at a time, so u+v may exceed 1 and the result can
-		/// leave the triangle across the v2-v3 edge. A degenerate triangle makes invDenom infinite.
+		/// The u and v weights are clamped one at a time, and a sum above 1 is moved onto the
+		/// v2-v3 edge. A degenerate triangle makes invDenom infinite.
 		/// </summary>
 		public static YVector Get_Nearest_Point_In_Triangle_XYZ( YVector v1, YVector v2, YVector v3, YVector point )
 		{
@@ -3498,6 +3502,13 @@ public struct YVector
 			// Clamp u and v to ensure the point lies within the triangle
 			u = (float)Math.Clamp( u, 0.0f, 1.0f );
 			v = (float)Math.Clamp( v, 0.0f, 1.0f );
+			if ( u + v > 1.0f )
+			{
+				YVector edge4 = v3.Sub_XYZ( v2 );
+				float t = Math.Clamp( YVector.Dot_XYZ( edge4, point.Sub_XYZ( v2 ) ) / YVector.Dot_XYZ( edge4, edge4 ), 0.0f, 1.0f );
+				u = 1.0f - t;
+				v = t;
+			}
 
 			// Calculate the projected point
 			YVector projectedPoint = v1.Add_XYZ( edge1.Scale_XYZ( u ).Add_XYZ( edge2.Scale_XYZ( v ) ) );
