@@ -581,9 +581,12 @@ public struct YVectorD{
 
 
 
-        // The third weight is taken as the remainder, so a negative result means the two sub-areas
-        // already exceed the whole triangle.
-        double distancePS_Angle3 = 1 - distancePS_Angle1 - distancePS_Angle2;
+        // The third weight is the area of the sub-triangle test-b-c; for an outside point the three
+        // sub-areas together exceed the whole triangle.
+        double t = (distance_to_b + distance_to_c + distance_triangle_bc) * 0.5;
+        double distancePS_Angle3 = Math.Sqrt(Math.Abs(t * (t - distance_to_b) * (t - distance_to_c) * (t - distance_triangle_bc))) / full_side;
+
+        if(distancePS_Angle1 + distancePS_Angle2 + distancePS_Angle3 > allowance_factor)return false;
         
 
 
@@ -721,10 +724,10 @@ public struct YVectorD{
 
 
 
-        // The three weights always sum to exactly 1 by construction, so this branch can only
-        // reject by rounding.
+        // The three weights here always sum to 1 by construction, so the full test measures all
+        // three sub-areas separately.
         if(is_full_test){
-            if(distancePS_Angle1 + distancePS_Angle2 + distancePS_Angle3 > 1) return new YVectorD(double.NaN,double.NaN,double.NaN,double.NaN);
+            if(!isBarycentric_UV_XY(position_a, position_b, position_c, test_position)) return new YVectorD(double.NaN,double.NaN,double.NaN,double.NaN);
         }
 
 
