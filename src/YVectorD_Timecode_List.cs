@@ -235,7 +235,9 @@ public void Add(YVectorD_Timecode item)
             double d_weight_sum = 0;
             double d_weight = 0;
 
-                // This method reads the list without taking the lock.
+            lock (lock_object)
+            {
+                // This method reads the list under the lock.
                 if (list.Count <= 0)
                 {
                     return new YVectorD(double.NaN, double.NaN, double.NaN, double.NaN); ;
@@ -257,6 +259,7 @@ public void Add(YVectorD_Timecode item)
                         d_weight_sum += d_weight;
                     }//span
                 }//for
+            }//lock
             
             // No sample inside the span gives an all-NaN result rather than dividing by zero.
             if(d_weight_sum <= 0)
