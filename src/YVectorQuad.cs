@@ -528,8 +528,8 @@ public YVector inverseBilerp(
       try {
         return inverseBilerp(
           x, z, 
-          p0.x, p1.x, p2.x, p3.x,  
-          p0.z, p1.z, p2.z, p3.z );
+          p0.x, p1.x, p3.x, p2.x,  
+          p0.z, p1.z, p3.z, p2.z );
        } catch (Exception e) {
          throw new Exception(this.GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name + "() - failed\n" + e.Message);
        }
