@@ -60,7 +60,8 @@ public class CalculatorMachine_BarycentricTrianglePositionSolver {
         alpha = Math.Sqrt(Math.Abs( p * (p - ALen) * (p - BLen) * (p - aLen))) / SABC;
         p = ((CLen + BLen + cLen) * 0.5);
         beta = Math.Sqrt(Math.Abs(p * (p - CLen) * (p - BLen) * (p - cLen))) / SABC;
-        gamma = 1f - alpha - beta;
+        p = ((ALen + CLen + bLen) * 0.5);
+        gamma = Math.Sqrt(Math.Abs(p * (p - ALen) * (p - CLen) * (p - bLen))) / SABC;
         // Weights come from unsigned areas, so a point outside the triangle gives areas that add
         // up to more than the whole. These checks reject that case.
         if ( alpha + beta > 1f ) {
@@ -201,11 +202,10 @@ public class CalculatorMachine_BarycentricTrianglePositionSolver {
             output_texture = new YVectorD (double.NaN,double.NaN,double.NaN,double.NaN );
             return;
         }
-        // The side lengths use XY only, but these point distances use the full Distance. Off-plane
-        // z or w values would skew the areas.
-        double   PA = YVectorD.Distance(input_test_position,input_a_position);     
-        double   PB = YVectorD.Distance(input_test_position,input_b_position);     
-        double   PC = YVectorD.Distance(input_test_position,input_c_position);     
+        // The point distances use XY only, matching the side lengths.
+        double   PA = YVectorD.Distance_XY(input_test_position,input_a_position);     
+        double   PB = YVectorD.Distance_XY(input_test_position,input_b_position);     
+        double   PC = YVectorD.Distance_XY(input_test_position,input_c_position);     
         aLen = (AB + BC + CA) / 2;
         ALen = (PA + AB + PB) / 2;
         BLen = (PB + BC + PC) / 2;
