@@ -297,7 +297,7 @@ public class YVector_List
             }
 
             YVector v1 = list[0].Clone();
-            pr.offset = v1.Distance_To_XYZ(test_position.Mul(mask));
+            pr.offset = v1.Mul(mask).Distance_To_XYZ(test_position.Mul(mask));
             pr.distance = 0.0f;
             pr.index = 0.0f;
             pr.alpha = 0.0f;
@@ -312,7 +312,7 @@ public class YVector_List
                 YVector v0 = list[i - 1].Clone();
                 YVector v1x = list[i].Clone();
 
-                float offset = v1x.Distance_To_XYZ(test_position.Mul(mask));
+                float offset = v1x.Mul(mask).Distance_To_XYZ(test_position.Mul(mask));
                 if (offset < pr.offset)
                 {
                     pr.offset = offset;
@@ -521,8 +521,8 @@ public class YVector_List
     }
 
     /// <summary>
-    /// For a loop the extra pass runs the closing last-to-first segment; open paths still wrap once
-    /// and add the last point as a start of a closing segment.
+    /// The last pass runs the closing last-to-first segment for loops and open paths alike, so open
+    /// paths still wrap once and add the last point as a start of a closing segment.
     /// </summary>
     public YVector_List Saturate_Points_XZ(float criteria, bool is_loop)
     {
@@ -533,7 +533,8 @@ public class YVector_List
             int list_length_plus = list.Count;
             if (is_loop)
             {
-                list_length_plus += 1;
+                // Index Count - 1 already pairs the last point with the first.
+                list_length_plus = list.Count;
             }
 
             for (int i = 0; i < list_length_plus; i++)
