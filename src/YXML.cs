@@ -391,15 +391,15 @@ public class YXML
         string value_string;
         if (custom_precision <= 0)
         {
-            // Uses the current culture, so on some locales the decimal separator is a comma, which
-            // the invariant readers above will not parse back.
-            value_string = value.ToString();
+            // Uses the invariant culture, so the decimal separator is always a dot, which the
+            // invariant readers above parse back.
+            value_string = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
         else
         {
             // Rounds, it does not pad: 2.5 with precision 3 writes "2.5". Precision 0 or less
             // writes the full value.
-            value_string = Math.Round(value, custom_precision).ToString();
+            value_string = Math.Round(value, custom_precision).ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
         Add_String_Node(xml, parent_node, name, value_string);
     }
