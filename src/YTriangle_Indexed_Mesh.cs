@@ -22,7 +22,7 @@ public class YTriangle_Indexed_Mesh
 
     }
     /// <summary>
-    /// Clear empties the lists. In a finalizer, those lists may already have been finalized.
+    /// Clear empties the lists; anything it throws while finalizing stays in the finalizer.
     /// </summary>
     ~YTriangle_Indexed_Mesh()
     {
@@ -32,10 +32,9 @@ public class YTriangle_Indexed_Mesh
             vertices=null;
             triangles=null;
         }
-        catch(Exception e)
+        catch(Exception)
         {
-           // Rethrowing from a finalizer on the finalizer thread terminates the process.
-           throw new Exception(this.GetType().Name + "." + MethodBase.GetCurrentMethod().Name + "() - failed\n" + e.Message);
+           // nothing more can be done while finalizing; exceptions stay here.
         }
     }
     /// <summary>

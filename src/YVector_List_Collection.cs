@@ -31,9 +31,9 @@ public class YVector_List_Collection
             Clear();
             list = null;
         }
-        catch (Exception exception)
+        catch (Exception)
         {
-            throw new Exception(GetType().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name + "() - failed" + "\n" + exception.Message);
+            // nothing more can be done while finalizing; exceptions stay here.
         }
     }
 
