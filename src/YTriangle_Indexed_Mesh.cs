@@ -527,7 +527,7 @@ public class YTriangle_Indexed_Mesh
             for (int a=0;a<this.vertices.Count;a++)
             {
                 YVertex v=this.vertices[a];
-                string s=v.position.x.ToString()+","+v.position.y.ToString()+","+v.position.z.ToString()+",";
+                string s=v.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture)+","+v.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture)+","+v.position.z.ToString(System.Globalization.CultureInfo.InvariantCulture)+",";
                 builder.Append(s);
             }
             string result=builder.ToString();
@@ -548,7 +548,7 @@ public class YTriangle_Indexed_Mesh
             for (int a=0;a<this.vertices.Count;a++)
             {
                 YVertex v=this.vertices[a];
-                string s=v.color.x.ToString()+","+v.color.y.ToString()+","+v.color.z.ToString()+",";
+                string s=v.color.x.ToString(System.Globalization.CultureInfo.InvariantCulture)+","+v.color.y.ToString(System.Globalization.CultureInfo.InvariantCulture)+","+v.color.z.ToString(System.Globalization.CultureInfo.InvariantCulture)+",";
                 builder.Append(s);
             }
             string result=builder.ToString();
@@ -806,7 +806,7 @@ public class YTriangle_Indexed_Mesh
             for (int a=0;a<this.vertices.Count;a++)
             {
                 YVertex v=this.vertices[a];
-                string q=v.position.x.ToString() + ";";
+                string q=v.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";";
                 
                 if (q==prevx)
                 {
@@ -830,7 +830,7 @@ public class YTriangle_Indexed_Mesh
             for (int a=0;a<this.vertices.Count;a++)
             {
                 YVertex v=this.vertices[a];
-                string q=v.position.y.ToString() + ";";
+                string q=v.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";";
                 
                 if (q==prevy)
                 {
@@ -854,7 +854,7 @@ public class YTriangle_Indexed_Mesh
             for (int a=0;a<this.vertices.Count;a++)
             {
                 YVertex v=this.vertices[a];
-                string q=v.position.z.ToString() + ";";
+                string q=v.position.z.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";";
                 
                 if (q==prevz)
                 {
@@ -1603,8 +1603,8 @@ public class YTriangle_Indexed_Mesh
             {
                 YVertex v=this.vertices[a];
                 // Positions and indices use "," inside a vertex and ";" between vertices, with the
-                // current culture for number formatting.
-                string s=v.position.x.ToString()+","+v.position.y.ToString()+","+v.position.z.ToString()+";";
+                // invariant culture for number formatting.
+                string s=v.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture)+","+v.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture)+","+v.position.z.ToString(System.Globalization.CultureInfo.InvariantCulture)+";";
                 builder_v.Append(s);
             }
             node_v.InnerText=builder_v.ToString();
