@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Plain triangle: three YVertex with no extra state.
@@ -281,16 +282,16 @@ public struct YTriangle
     /// </summary>
     public string Get_XYZ_String(string fmt = "0.#####")
     {
-        string res = this.a.position.x.ToString(fmt) + "," + this.a.position.y.ToString(fmt) + "," + this.a.position.z.ToString(fmt) + ",";
-        res += this.b.position.x.ToString(fmt) + "," + this.b.position.y.ToString(fmt) + "," + this.b.position.z.ToString(fmt) + ",";
-        res += this.c.position.x.ToString(fmt) + "," + this.c.position.y.ToString(fmt) + "," + this.c.position.z.ToString(fmt) + ",";
+        string res = this.a.position.x.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.a.position.y.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.a.position.z.ToString(fmt, CultureInfo.InvariantCulture) + ",";
+        res += this.b.position.x.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.b.position.y.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.b.position.z.ToString(fmt, CultureInfo.InvariantCulture) + ",";
+        res += this.c.position.x.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.c.position.y.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.c.position.z.ToString(fmt, CultureInfo.InvariantCulture) + ",";
         return res;
     }
     public string Get_UVW_String(string fmt = "0.#####")
     {
-        string res = this.a.texture.x.ToString(fmt) + "," + this.a.texture.y.ToString(fmt) + "," + this.a.texture.z.ToString(fmt) + ",";
-        res += this.b.texture.x.ToString(fmt) + "," + this.b.texture.y.ToString(fmt) + "," + this.b.texture.z.ToString(fmt) + ",";
-        res += this.c.texture.x.ToString(fmt) + "," + this.c.texture.y.ToString(fmt) + "," + this.c.texture.z.ToString(fmt) + ",";
+        string res = this.a.texture.x.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.a.texture.y.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.a.texture.z.ToString(fmt, CultureInfo.InvariantCulture) + ",";
+        res += this.b.texture.x.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.b.texture.y.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.b.texture.z.ToString(fmt, CultureInfo.InvariantCulture) + ",";
+        res += this.c.texture.x.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.c.texture.y.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.c.texture.z.ToString(fmt, CultureInfo.InvariantCulture) + ",";
         return res;
     }
 
@@ -310,9 +311,9 @@ public struct YTriangle
     /// </summary>
     public string Get_RGB_String(string fmt = "0.##")
     {
-        string res = this.a.color.x.ToString(fmt) + "," + this.a.color.y.ToString(fmt) + "," + this.a.color.z.ToString(fmt) + ",";
-        res += this.b.color.x.ToString(fmt) + "," + this.b.color.y.ToString(fmt) + "," + this.b.color.z.ToString(fmt) + ",";
-        res += this.c.color.x.ToString(fmt) + "," + this.c.color.y.ToString(fmt) + "," + this.c.color.z.ToString(fmt) + ",";
+        string res = this.a.color.x.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.a.color.y.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.a.color.z.ToString(fmt, CultureInfo.InvariantCulture) + ",";
+        res += this.b.color.x.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.b.color.y.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.b.color.z.ToString(fmt, CultureInfo.InvariantCulture) + ",";
+        res += this.c.color.x.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.c.color.y.ToString(fmt, CultureInfo.InvariantCulture) + "," + this.c.color.z.ToString(fmt, CultureInfo.InvariantCulture) + ",";
         return res;
     }
 
