@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Xml;
@@ -125,11 +126,67 @@ public class DataTests
         byte[] every_byte = new byte[512];
         for (int i = 0; i < every_byte.Length; i++) every_byte[i] = (byte)(i % 256);
         byte[] text = Encoding.UTF8.GetBytes("TOBEORNOTTOBEORTOBEORNOT TOBEORNOTTOBEORTOBEORNOT");
-        foreach (byte[] data in new List<byte[]> { every_byte, text, new byte[] { 255, 255, 255, 255 } })
+        foreach (byte[] data in new List<byte[]> { every_byte, text, new byte[] { 255, 255, 255, 255 }, new byte[0] })
         {
             byte[] packed = new LZWFCompressor().Compress(data);
             Assert.Equal(data, new LZWFDecompressor().Decompress(packed));
         }
         Assert.True(new LZWFCompressor().Compress(text).Length < 8 + text.Length * 2);
+    }
+
+    [Fact]
+    public void Numbers_Saved_Under_A_Comma_Culture_Load_Back()
+    {
+        CultureInfo before = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            XmlDocument xml = new XmlDocument();
+            XmlNode root = xml.AppendChild(xml.CreateElement("root"));
+            YXML.Add_Float_Node(xml, root, "speed", 2.5);
+            Assert.Equal(2.5, YXML.Read_Float_From_Xml_Path_Default(root, "speed", double.NaN));
+
+            YNamedParameterList saved = new YNamedParameterList("settings");
+            saved.Create_Float("speed", "", 2.5, 1.0);
+            XmlNode node = root.AppendChild(xml.CreateElement("settings"));
+            saved.Save_To_Xml_Node_Direct(xml, node);
+            YNamedParameterList loaded = new YNamedParameterList("settings");
+            loaded.Create_Float("speed", "", 0, 1.0);
+            loaded.Load_From_Xml_Node_Direct(node);
+            Assert.Equal("2.5", loaded.list[0].GetString());
+
+            YMapNet net = new YMapNet();
+            net.mesh.Add(new YVectorD_Pair_Triangle
+            {
+                a = new YVectorD_Pair(0, 0, 0, 0, 20, 50, 0, 0),
+                b = new YVectorD_Pair(100, 0, 0, 0, 21.5, 50, 0, 0),
+                c = new YVectorD_Pair(0, 100, 0, 0, 20, 51, 0, 0),
+            });
+            XmlNode net_node = root.AppendChild(xml.CreateElement("net"));
+            net.Save_To_Xml_Node(xml, net_node);
+            YMapNet loaded_net = new YMapNet();
+            loaded_net.Load_From_Xml_Node(net_node);
+            Assert.Equal(20.375, loaded_net.Map_Virtual_To_Real(25, 50).x, 6);
+
+            YTriangle_Mesh mesh = new YTriangle_Mesh(0);
+            YTriangle t = new YTriangle();
+            t.Set_Zero();
+            t.a.position = new YVector(0.5f, 0, 0);
+            t.b.position = new YVector(1, 0, 0);
+            t.c.position = new YVector(0, 1.5f, 0);
+            t.a.color = new YVector(0.5f, 0.5f, 0.5f, 1);
+            mesh.triangles.Add(t);
+            YTriangle_Mesh copy = new YTriangle_Mesh(0);
+            copy.Set_From_XYZ_RGB_String(mesh.Get_XYZ_String(), mesh.Get_RGB_String());
+            Assert.Equal(0.5f, copy.triangles[0].a.position.x);
+            Assert.Equal(1.5f, copy.triangles[0].c.position.y);
+            Assert.Equal(new YVector(0.5f, 0.5f, 0.5f, 1), copy.triangles[0].a.color);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = before;
+        }
     }
 }

@@ -41,6 +41,9 @@ public class SpaceTests
         pathfinder.Generate_Path_By_XZ(0, 10, 0, 0);
         Assert_Route_Through_B(pathfinder);
 
+        pathfinder.Decode_Path(n[3], true);
+        Assert_Route_Through_B(pathfinder);
+
         XmlDocument xml = new XmlDocument();
         xml.LoadXml("<nodes><n uid='1' x='0' z='0' c='2,3'/><n uid='2' x='0' z='1' c='1,4'/><n uid='3' x='5' z='0.1' c='1,4'/><n uid='4' x='10' z='0' c='2,3'/></nodes>");
         YNAV_Pathfinder loaded = new YNAV_Pathfinder();
@@ -78,6 +81,11 @@ public class SpaceTests
         Assert.Equal("8 sec ", pathfinder.metrics_path_seconds_human_readable);
         Assert.True(pathfinder.path_mesh.triangles.Count > 0);
         Assert.Equal(pathfinder.path_mesh.triangles.Count, pathfinder.Get_Results().path_mesh.triangles.Count);
+
+        pathfinder.path_mesh_point = null;
+        YNAV_Pathfinder_Thread failing = new YNAV_Pathfinder_Thread("route", pathfinder, null, 0, 0, 300, n[3]);
+        failing.Wait();
+        Assert.StartsWith("YNAV_Pathfinder_Thread.Process() - failed", failing.errors);
     }
 
     [Fact]
@@ -155,6 +163,15 @@ public class SpaceTests
         Assert.Equal(0.025f, indexed.vertices[0].position.x, 5);
         Assert.Equal(0.025f, indexed.vertices[1].position.x, 5);
         Assert.Equal(5f, indexed.vertices[2].position.x);
+
+        YTriangle_Mesh flat = Triangle_Mesh();
+        YTriangle corner = flat.triangles[0];
+        corner.c.position = new YVector(0, 0, 1);
+        corner.a.texture = new YVector(0.25f, 0.75f, 0);
+        flat.triangles[0] = corner;
+        Assert.Contains("vt 0.25 0.75", flat.Save_As_OBJ_String("flat", "grass"));
+        Assert.True(flat.Inject_Subdivision_Point_XZ(new YVector(0.2f, 0, 0.2f)));
+        Assert.Equal(3, flat.triangles.Count);
     }
 
     [Fact]
