@@ -195,7 +195,7 @@ public class Galrazo_Scene_Spacetraverl_Seed : DMS_Scene
 
 			var the_dms = this.dms_reference as DMS_Galrazo;
 
-			YVector aaa = the_dms.Color_Punk();
+			YVector punk_color = the_dms.Color_Punk();
 
 			// m shifts with time, so every 17th triangle from a moving offset takes the punk
 			// colour.
@@ -209,7 +209,7 @@ public class Galrazo_Scene_Spacetraverl_Seed : DMS_Scene
 				if ((i+m)%17==0) 
 				{
 					var strk = _mt.triangles[i];
-					strk.Set_Color(aaa);
+					strk.Set_Color(punk_color);
 					_mt.triangles[i] = strk;
 				}
 			}

@@ -261,15 +261,15 @@ public class YEngine
 
             // Mirroring X and flipping texture V is applied only when isBlenderPostprocessing is
             // true.
-            YTriangle_Mesh ttt = result.Merge_Meshes();
+            YTriangle_Mesh merged_mesh = result.Merge_Meshes();
             // Boundaries are recalculated last so they reflect the mirrored positions.
             if (isBlenderPostprocessing)
             {
-                ttt.Mirror_X_With_Normal_Control();
-                ttt.Mirror_Texture_Vs();
+                merged_mesh.Mirror_X_With_Normal_Control();
+                merged_mesh.Mirror_Texture_Vs();
             }
-            ttt.Boundaries_Update();
-            return ttt;
+            merged_mesh.Boundaries_Update();
+            return merged_mesh;
         }
         catch (Exception e)
         {
