@@ -6,8 +6,6 @@ public class YUI_Color {
 	// Constructor
 	public YUI_Color(string web_color = "#000000", float alpha = 1.0f) {
 		try {
-			// We need to store the original string for some handy functionality, such as comparison
-			webstring = web_color;
 			// Set the color
 			Set(web_color, alpha);
 		} catch (Exception ex) {
@@ -18,6 +16,7 @@ public class YUI_Color {
 	// Set
 	public void Set(string web_color, float alpha = 1.0f) {
 		try {
+			// We need to store the original string for some handy functionality, such as comparison
 			webstring = web_color;
 			r = 255.0f;
 			g = 0.0f;

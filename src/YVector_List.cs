@@ -530,14 +530,8 @@ public class YVector_List
         {
             YVector_List result = new YVector_List();
 
-            int list_length_plus = list.Count;
-            if (is_loop)
-            {
-                // Index Count - 1 already pairs the last point with the first.
-                list_length_plus = list.Count;
-            }
-
-            for (int i = 0; i < list_length_plus; i++)
+            // Index Count - 1 already pairs the last point with the first.
+            for (int i = 0; i < list.Count; i++)
             {
                 YVector p0 = By_Index(i);
                 YVector p1 = By_Index(i + 1);

@@ -170,14 +170,12 @@ public class DataTests
             loaded_net.Load_From_Xml_Node(net_node);
             Assert.Equal(20.375, loaded_net.Map_Virtual_To_Real(25, 50).x, 6);
 
-            YTriangle_Mesh mesh = new YTriangle_Mesh(0);
-            YTriangle t = new YTriangle();
-            t.Set_Zero();
+            YTriangle_Mesh mesh = SpaceTests.Triangle_Mesh();
+            YTriangle t = mesh.triangles[0];
             t.a.position = new YVector(0.5f, 0, 0);
-            t.b.position = new YVector(1, 0, 0);
             t.c.position = new YVector(0, 1.5f, 0);
             t.a.color = new YVector(0.5f, 0.5f, 0.5f, 1);
-            mesh.triangles.Add(t);
+            mesh.triangles[0] = t;
             YTriangle_Mesh copy = new YTriangle_Mesh(0);
             copy.Set_From_XYZ_RGB_String(mesh.Get_XYZ_String(), mesh.Get_RGB_String());
             Assert.Equal(0.5f, copy.triangles[0].a.position.x);

@@ -52,7 +52,7 @@ public class SpaceTests
         Assert_Route_Through_B(loaded);
     }
 
-    private static YTriangle_Mesh Triangle_Mesh()
+    internal static YTriangle_Mesh Triangle_Mesh()
     {
         YTriangle_Mesh mesh = new YTriangle_Mesh(0);
         YTriangle t = new YTriangle();
