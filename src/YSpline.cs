@@ -510,12 +510,10 @@ public class YSpline
 			YVector test2;
 			test2 = new YVector();
 
-			// Get_Spline_CTML clamps any time >= 1 to points[Count-2]. For Count > 1 this argument
-			// is at least 1, so test2 equals that point, and the last node is set to it.
-			this.Get_Spline_CTML(ref test2, this.points_count_d - 0.5d / this.points_count_d);
-			this.points[this.points_count_m1].x = this.points[this.points_count_m1_m1].x + (test2.x - this.points[this.points_count_m1_m1].x);
-			this.points[this.points_count_m1].y = this.points[this.points_count_m1_m1].y + (test2.y - this.points[this.points_count_m1_m1].y);
-			this.points[this.points_count_m1].z = this.points[this.points_count_m1_m1].z + (test2.z - this.points[this.points_count_m1_m1].z);
+			this.Get_Spline_CTML(ref test2, 1d - 0.5d / this.points_count_d);
+			this.points[this.points_count_m1].x = this.points[this.points_count_m1_m1].x - (test2.x - this.points[this.points_count_m1_m1].x);
+			this.points[this.points_count_m1].y = this.points[this.points_count_m1_m1].y - (test2.y - this.points[this.points_count_m1_m1].y);
+			this.points[this.points_count_m1].z = this.points[this.points_count_m1_m1].z - (test2.z - this.points[this.points_count_m1_m1].z);
 		}
 		catch (Exception e)
 		{
