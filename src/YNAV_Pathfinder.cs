@@ -446,11 +446,10 @@ public class YNAV_Pathfinder
             {
                 YNAV_Barrier_Line path_piece = path.list[i]; //node a - node b
 
-                  // The first segment's end point is added twice on purpose. This softens the
-                  // sharp turn at the spline border.
-                  if (i == 0) //tour start - fake point to remove sharp JANK at the end
+                  // The first segment starts at the finish node, so its from point opens the list.
+                  if (i == 0) //tour start
                   {
-                      list.Add(new YVector((float)path_piece.x_to, 0, (float)path_piece.z_to, 0));
+                      list.Add(new YVector((float)path_piece.x_from, 0, (float)path_piece.z_from, 0));
                   }
 
 
