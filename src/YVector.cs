@@ -721,15 +721,14 @@ public struct YVector
 		}
 
 		/// <summary>
-		/// Adds a half unit before truncating. This floors toward zero by the step, not by
-		/// 0.5*step, so values only round to nearest when step_size is 1, and negatives truncate
-		/// toward zero.
+		/// Rounds each coordinate to the nearest multiple of step_size, e.g. 7 with step 10 gives 10
+		/// and -7 gives -10.
 		/// </summary>
 		public void Collapse_XYZ_Grid_Step_Self( float step_size )
 		{
-			long nx = (long)((x + 0.5) / step_size);
-			long ny = (long)((y + 0.5) / step_size);
-			long nz = (long)((z + 0.5) / step_size);
+			long nx = (long)Math.Floor( x / step_size + 0.5 );
+			long ny = (long)Math.Floor( y / step_size + 0.5 );
+			long nz = (long)Math.Floor( z / step_size + 0.5 );
 
 			this.x = nx * step_size;
 			this.y = ny * step_size;
