@@ -184,7 +184,8 @@ public class YTriangle_Indexed_Mesh
     /// This is a single collapse step. It finds the vertex with the highest sum of closeness
     /// weights (1 - d/radius) over its neighbours within the radius, then moves every vertex within
     /// the radius of that vertex to their weighted centroid. It returns false when no vertex has
-    /// any neighbour strictly inside the radius. Vertex indices are kept, so triangles may become
+    /// any neighbour strictly inside the radius at another place, so vertices merged by an earlier
+    /// step are not picked again. Vertex indices are kept, so triangles may become
     /// degenerate.
     /// </summary>
     public bool Optimize_Vertices_Sphere_Collapse_Competitive(float radius)
@@ -204,7 +205,7 @@ public class YTriangle_Indexed_Mesh
                         
                     YVertex rvertex=this.vertices[b];
                     float SQdistance=((rvertex.position.x-vertex.position.x)*(rvertex.position.x-vertex.position.x))+((rvertex.position.y-vertex.position.y)*(rvertex.position.y-vertex.position.y))+((rvertex.position.z-vertex.position.z)*(rvertex.position.z-vertex.position.z));
-                    if (SQdistance<SQradius)
+                    if (SQdistance<SQradius && SQdistance>0.0f)
                     {
                         // The weight falls linearly from 1 at distance 0 to 0 at the radius.
                         float weight=1.0f-((float)Math.Sqrt(SQdistance)/radius);
