@@ -649,6 +649,8 @@ public class YNode{
             for(int i = 0; i < node.ChildNodes.Count; i++)
             {
                 XmlNode child_node = node.ChildNodes[i];
+                // Text and CDATA pieces between the children belong to this node's contents.
+                if(child_node.NodeType == XmlNodeType.Text || child_node.NodeType == XmlNodeType.CDATA) { contents += child_node.Value; continue; }
                 // The child is created with its name first and then overwritten by the recursive
                 // load, so children keep document order.
                 this.New(child_node.Name, "").Load_From_Xml_Node(child_node);
