@@ -13,6 +13,14 @@ public class YEngineTexture_Unity : YEngineTexture
 	}
 
 	/// <summary>
+	/// Only the copy made by Remove_MipMaps belongs to this object; a loaded resource stays loaded.
+	/// </summary>
+	public override void Discard()
+	{
+		if (mipmaps_removed) Object.Destroy(texture);
+	}
+
+	/// <summary>
 	/// Copies pixels into a new mipmap-free texture; the flag makes later calls do nothing. The
 	/// source must be readable.
 	/// </summary>

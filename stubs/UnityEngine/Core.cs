@@ -8,6 +8,14 @@ namespace UnityEngine
     {
         public string name { get; set; }
 
+        /// <summary>Frees what the object holds: a texture gives up its pixels.</summary>
+        public static void Destroy(Object obj)
+        {
+            obj?.Release();
+        }
+
+        internal virtual void Release() { }
+
         /// <summary>Every component of that type on an active GameObject of the scene.</summary>
         public static T[] FindObjectsOfType<T>() where T : Component
         {

@@ -170,8 +170,11 @@ namespace UnityEngine
             pixels = new Color[width * height];
         }
 
+        internal override void Release() { pixels = null; }
+
         public Color[] GetPixels()
         {
+            if (pixels == null) throw new UnityException("The Texture2D has been destroyed");
             return (Color[])pixels.Clone();
         }
 
