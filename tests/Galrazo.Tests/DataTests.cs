@@ -25,6 +25,11 @@ public class DataTests
         Assert.Equal("a \"quoted\" <b> & c", loaded.Path("items/item").Attributes_Get_String("title"));
         Assert.Equal("0FA0FF", loaded.Path_Get_String("items/other"));
         Assert.Equal("x < y & y > \"z\"", new YNode(Load_Xml(root.Get_String()).DocumentElement).Path("items/item").contents);
+
+        YNode mixed = new YNode(Load_Xml("<r><a>x<b/>y</a><c><![CDATA[1 < 2]]></c></r>").DocumentElement);
+        Assert.Equal("xy", mixed.Path("a").contents);
+        Assert.Equal(1, mixed.Path("a").count);
+        Assert.Equal("1 < 2", mixed.Path("c").contents);
     }
 
     private static XmlDocument Load_Xml(string text)

@@ -43,6 +43,8 @@ public class SpaceTests
 
         pathfinder.Decode_Path(n[3], true);
         Assert_Route_Through_B(pathfinder);
+        pathfinder.Generate_Spline_Vanilla(100);
+        Assert.Equal(10f, pathfinder.path_spline.points[0].x, 1);
 
         XmlDocument xml = new XmlDocument();
         xml.LoadXml("<nodes><n uid='1' x='0' z='0' c='2,3'/><n uid='2' x='0' z='1' c='1,4'/><n uid='3' x='5' z='0.1' c='1,4'/><n uid='4' x='10' z='0' c='2,3'/></nodes>");
@@ -163,6 +165,14 @@ public class SpaceTests
         Assert.Equal(0.025f, indexed.vertices[0].position.x, 5);
         Assert.Equal(0.025f, indexed.vertices[1].position.x, 5);
         Assert.Equal(5f, indexed.vertices[2].position.x);
+        // Vertices already merged to one place are not picked again, so the collapse steps end.
+        Assert.False(indexed.Optimize_Vertices_Sphere_Collapse_Competitive(0.1f));
+
+        YTriangle_Mesh grid = Triangle_Mesh();
+        grid.Scale_Self(new YVector(7, -7, 1));
+        grid.Collapse_Grid_Volume_Self(10);
+        Assert.Equal(10f, grid.triangles[0].b.position.x);
+        Assert.Equal(-10f, grid.triangles[0].c.position.y);
 
         YTriangle_Mesh flat = Triangle_Mesh();
         YTriangle corner = flat.triangles[0];
@@ -212,6 +222,14 @@ public class SpaceTests
         textures.Add(new YGameSystem_Texture());
         textures.Clear();
         Assert.Equal(0, textures.Count);
+
+        YEngineTexture_Unity unmipped = new YEngineTexture_Unity { texture = new UnityEngine.Texture2D(2, 2) };
+        unmipped.Remove_MipMaps();
+        UnityEngine.Texture2D made = (UnityEngine.Texture2D)unmipped.texture;
+        YEngineTextureCollection collection = new YEngineTextureCollection();
+        collection.textures.Add(unmipped);
+        collection.Clear();
+        Assert.ThrowsAny<Exception>(() => made.GetPixels());
     }
 
     private class Tolerance : IEqualityComparer<double>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Xunit;
 
 public class SplineTests
@@ -21,6 +22,12 @@ public class SplineTests
         Assert.Equal(4f, spline.Get_Spline_CTMLf(under_one).x, 3);
         Assert.Equal(4.0, spline.Get_Spline_CTML(BitConverter.Int64BitsToDouble(BitConverter.DoubleToInt64Bits(1.0) - 1)).x, 3);
         Assert.Equal(2f, spline.Get_Spline_CTMLf(0.5f).x, 3);
+
+        // The extra bend mirrors a sample near each end through the end's key point.
+        YSpline bend = new YSpline("test");
+        bend.Create_CTML_From_List_Of_YVectors(new List<YVector> { new YVector(0, 0, 0), new YVector(1, 0, 0), new YVector(2, 0, 0), new YVector(3, 0, 0), new YVector(4, 0, 0) }, false, true);
+        Assert.Equal(0.8f, bend.points[0].x, 4);
+        Assert.Equal(3.2f, bend.points[4].x, 4);
     }
 
     [Fact]
